@@ -172,13 +172,13 @@ namespace UnityEngine
                     var rect = new RectTransform();
                     rect.CopyFrom(go.transform);
                     var old = go.transform;
+                    go.SetTransform(rect);
                     rect.AttachTo(old.parent);
                     foreach (var child in old.Children.ToList())
                     {
                         child.AttachTo(rect);
                     }
                     old.AttachTo(null);
-                    go.SetTransform(rect);
                     old._destroyed = true;
                     Components.Add(rect);
                 }
