@@ -226,9 +226,12 @@ namespace Framework.Pool
                     }
                 }
 
-                // Deactivating calls Poolable.OnDisable, which can call SendBack again; that call
-                // only starts another deferred pass.
+                // Deactivating calls Poolable.OnDisable, which would send the object back a second
+                // time; the manager is unset meanwhile so that it does not.
+                var poolManager = poolable.PoolManager;
+                poolable.PoolManager = null;
                 poolable.gameObject.SetActive(false);
+                poolable.PoolManager = poolManager;
                 ResetTransform(poolable);
                 GetOutsideThePoolObjectsByType(instanceType).Remove(poolable);
                 GetPooledObjectsByType(instanceType).Add(poolable);
