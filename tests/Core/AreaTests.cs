@@ -101,13 +101,12 @@ namespace Tests.Core
                 Assert.Equal(first.Rotation, second.Rotation);
             }
 
-            Engine.Load(() =>
-            {
-                var manager = Add<AreaManager>(new GameObject("Areas"), ("_seed", 3));
-                manager.AddArea(a);
-                manager.AddArea(b);
-            });
-            Assert.True(a.Seed > 0 && a.Seed != b.Seed);
+            var manager = Add<AreaManager>(new GameObject("Areas"), ("_seed", 3));
+            manager.AddArea(a);
+            var drawn = a.GetRandomLocation().Position;
+            manager.AddArea(b);
+            Assert.Equal(drawn, a.GetRandomLocation().Position);
+            Assert.NotEqual(drawn, b.GetRandomLocation().Position);
         }
 
         [Fact]
