@@ -125,6 +125,21 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Sends OnApplicationFocus to the enabled scripts of active objects, as the player does when its
+        /// window gains or loses focus.
+        /// </summary>
+        public static void SendApplicationFocus(bool focus)
+        {
+            foreach (var component in Components.ToList())
+            {
+                if (component._enabledCalled && component.IsAlive && component.gameObject.activeInHierarchy)
+                {
+                    SendMessage(component, "OnApplicationFocus", focus);
+                }
+            }
+        }
+
+        /// <summary>
         /// Forgets every object, scene, timer and input: a fresh player for the next test.
         /// </summary>
         public static void Reset()
