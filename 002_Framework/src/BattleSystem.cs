@@ -133,7 +133,7 @@ public class BattleSystem : MonoBehaviour
                 animatorEnemy = bossBandit.GetComponent<Animator>();
                 animToPlay = animatorsBoss[animatorSelectedBoss];
             }else{
-                if(idolebob.Value == false){
+                if(idolebob.Value == true){
                     damageAttackTentacle = tentacleDamage.Value + bonusTentacle.Value;
                     healAttacktentacle = tentacleheal.Value + bonusTentacle.Value;
 

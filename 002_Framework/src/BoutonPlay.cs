@@ -5,9 +5,9 @@ public class BoutonPlay : MonoBehaviour
 {
 
     /// <summary>
-    /// Loads the Lobby scene. It is private, so nothing in this class calls it.
+    /// Loads the Lobby scene; the Play button's onClick calls it.
     /// </summary>
-    void traitebutton()  // Charge la scene du combat
+    public void traitebutton()  // Charge la scene du combat
     {
         SceneManager.LoadScene("Lobby");
     }

@@ -126,7 +126,7 @@ public class MoveAvatar : MonoBehaviour
         {
             panneauMarchandLeft.SetActive(true);
         }
-        else if (nbrandom > 4 || nbrandom <= 10) // affiche le panneaux du fight a gauche si le random est >= 5 et <= à 10
+        else if (nbrandom > 4 && nbrandom <= 10) // affiche le panneaux du fight a gauche si le random est >= 5 et <= à 10
         {
             panneauFightLeft.SetActive(true);
         }
@@ -139,7 +139,7 @@ public class MoveAvatar : MonoBehaviour
         {
             panneauMarchandRight.SetActive(true);
         }
-        else  if (nbrandom2 > 14 || nbrandom2 <= 20) // affiche le panneaux du fight a droit si le random est >= 5 et <= à 10
+        else  if (nbrandom2 > 14 && nbrandom2 <= 20) // affiche le panneaux du fight a droit si le random est >= 5 et <= à 10
         {
             panneauFightRight.SetActive(true);
         }
