@@ -145,6 +145,7 @@ namespace UnityEngine
             _fixedAccumulator = 0f;
             Time.Reset();
             Input.Reset();
+            PlayerPrefs.Reset();
             SceneManager.Reset();
             Gizmos.Reset();
             Physics.Reset();

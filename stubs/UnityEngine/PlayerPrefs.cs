@@ -61,5 +61,13 @@ namespace UnityEngine
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllLines(FilePath, _ints.Select(pair => pair.Key + "\t" + pair.Value));
         }
+
+        /// <summary>
+        /// Forgets the values held in memory: a fresh player reads the file again.
+        /// </summary>
+        internal static void Reset()
+        {
+            _loadedFrom = null;
+        }
     }
 }
