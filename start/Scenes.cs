@@ -331,7 +331,7 @@ public class Scenes
         return button.gameObject;
     }
 
-    private GameObject Icon(string name, string label)
+    private static GameObject Icon(string name, string label)
     {
         return Text(name, label, null, false).gameObject;
     }
