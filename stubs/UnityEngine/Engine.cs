@@ -160,6 +160,7 @@ namespace UnityEngine
             _fixedAccumulator = 0f;
             Time.Reset();
             Input.Reset();
+            PlayerPrefs.Reset();
             SceneManager.Reset();
             Gizmos.Reset();
             Physics.Reset();
@@ -185,6 +186,7 @@ namespace UnityEngine
                 if (type == typeof(RectTransform) && !(go.transform is RectTransform))
                 {
                     var rect = new RectTransform();
+                    rect._gameObject = go;
                     rect.CopyFrom(go.transform);
                     var old = go.transform;
                     go.SetTransform(rect);
