@@ -186,7 +186,6 @@ namespace UnityEngine
                 if (type == typeof(RectTransform) && !(go.transform is RectTransform))
                 {
                     var rect = new RectTransform();
-                    rect._gameObject = go;
                     rect.CopyFrom(go.transform);
                     var old = go.transform;
                     go.SetTransform(rect);

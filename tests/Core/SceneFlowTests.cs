@@ -8,7 +8,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Xunit;
 using SceneManager = Framework.Core.SceneManager;
-using Scenes = UnityEngine.SceneManagement.SceneManager;
+using UnitySceneManager = UnityEngine.SceneManagement.SceneManager;
 
 namespace Tests.Core
 {
@@ -21,7 +21,7 @@ namespace Tests.Core
         {
             foreach (var path in paths)
             {
-                Scenes.RegisterScene(path, () => new GameObject(Path.GetFileNameWithoutExtension(path) + "Root"));
+                UnitySceneManager.RegisterScene(path, () => new GameObject(Path.GetFileNameWithoutExtension(path) + "Root"));
             }
             Engine.StartPlayer();
         }
@@ -46,7 +46,7 @@ namespace Tests.Core
             Assert.Null(GameObject.Find("Level1Root"));
             Engine.Step();
             Assert.NotNull(GameObject.Find("Level1Root"));
-            Assert.Equal("Level1", Scenes.GetActiveScene().name);
+            Assert.Equal("Level1", UnitySceneManager.GetActiveScene().name);
             Assert.Equal("Level1", manager.LastLoadedAdditiveSceneName);
             Assert.Equal("vel1#door", called);
             Assert.Equal(new[] { "vel1#door" }, loaded);
@@ -63,7 +63,7 @@ namespace Tests.Core
             Assert.Null(GameObject.Find("MenuRoot"));
             Engine.Run(0.2f);
             Assert.NotNull(GameObject.Find("MenuRoot"));
-            Assert.Equal(1, Scenes.sceneCount);
+            Assert.Equal(1, UnitySceneManager.sceneCount);
             Assert.Equal(new[] { "vel1#door", "Menu" }, loaded);
         }
 
@@ -112,31 +112,31 @@ namespace Tests.Core
         public void SceneUtilsUnloadAndLoadWhileSceneManagerEventRelays()
         {
             SceneUtils utils = null;
-            Scenes.RegisterScene("Assets/Hub.unity", () => utils = Add<SceneUtils>(new GameObject("Hub")));
+            UnitySceneManager.RegisterScene("Assets/Hub.unity", () => utils = Add<SceneUtils>(new GameObject("Hub")));
             Build("Assets/Extra.unity");
-            Scenes.LoadScene("Hub");
+            UnitySceneManager.LoadScene("Hub");
             Engine.Step();
             var events = Add<SceneManagerEvent>(utils.gameObject);
             var heard = new List<string>();
             events.OnSceneLoadedEvent.AddListener(name => heard.Add("+" + name));
             events.OnSceneUnloadedEvent.AddListener(name => heard.Add("-" + name));
 
-            Scenes.LoadScene("Extra", LoadSceneMode.Additive);
+            UnitySceneManager.LoadScene("Extra", LoadSceneMode.Additive);
             Engine.Step();
             utils.UnloadSceneOfObject(GameObject.Find("ExtraRoot"));
             Engine.Step();
-            Scenes.LoadScene("Extra", LoadSceneMode.Additive);
+            UnitySceneManager.LoadScene("Extra", LoadSceneMode.Additive);
             Engine.Step();
-            Scenes.SetActiveScene(Scenes.GetSceneByName("Extra"));
+            UnitySceneManager.SetActiveScene(UnitySceneManager.GetSceneByName("Extra"));
             utils.UnloadCurrentActiveScene();
             Engine.Step();
             Assert.Equal(new[] { "+Extra", "-Extra", "+Extra", "-Extra" }, heard);
-            Assert.Equal("Hub", Scenes.GetActiveScene().name);
+            Assert.Equal("Hub", UnitySceneManager.GetActiveScene().name);
 
             utils.LoadSceneSingle("Extra");
             Engine.Step();
             Assert.NotNull(GameObject.Find("ExtraRoot"));
-            Assert.False(Scenes.GetSceneByName("Hub").IsValid());
+            Assert.False(UnitySceneManager.GetSceneByName("Hub").IsValid());
         }
     }
 }
