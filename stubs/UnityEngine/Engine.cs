@@ -169,7 +169,7 @@ namespace UnityEngine
             {
                 if (type == typeof(RectTransform) && !(go.transform is RectTransform))
                 {
-                    var rect = new RectTransform();
+                    var rect = new RectTransform { _gameObject = go };
                     rect.CopyFrom(go.transform);
                     var old = go.transform;
                     rect.AttachTo(old.parent);

@@ -2,7 +2,6 @@
 // PlayableDirector that plays a timeline asset frame by frame.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine.Timeline;
 
@@ -33,6 +32,9 @@ namespace UnityEngine
         Object GetReferenceValue(PropertyName id, out bool idValid);
     }
 
+    /// <summary>
+    /// A reference to a scene object kept by name in the asset; the director playing it holds the object.
+    /// </summary>
     [Serializable]
     public struct ExposedReference<T> where T : Object
     {
@@ -41,7 +43,7 @@ namespace UnityEngine
 
         public T Resolve(IExposedPropertyTable resolver)
         {
-            if (resolver != null && exposedName.ToString() != null)
+            if (resolver != null)
             {
                 var value = resolver.GetReferenceValue(exposedName, out bool valid);
                 if (valid)
@@ -92,8 +94,8 @@ namespace UnityEngine.Playables
     {
         public PlayableGraph Graph;
         public PlayableBehaviour Behaviour;
-        public readonly List<PlayableNode> Inputs = new List<PlayableNode>();
-        public readonly List<float> Weights = new List<float>();
+        public PlayableNode[] Inputs;
+        public float[] Weights;
         public double Duration;
     }
 
@@ -118,7 +120,7 @@ namespace UnityEngine.Playables
 
         public int GetInputCount()
         {
-            return Node.Inputs.Count;
+            return Node.Inputs.Length;
         }
 
         public Playable GetInput(int inputPort)
@@ -139,6 +141,7 @@ namespace UnityEngine.Playables
 
     public struct ScriptPlayable<T> where T : class, IPlayableBehaviour, new()
     {
+        private static readonly MethodInfo _clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         private readonly PlayableNode _node;
 
         private ScriptPlayable(PlayableNode node)
@@ -148,18 +151,17 @@ namespace UnityEngine.Playables
 
         public static ScriptPlayable<T> Create(PlayableGraph graph, int inputCount = 0)
         {
-            return Create(graph, new T(), inputCount);
+            return Create(graph, null, inputCount);
         }
 
         /// <summary>
-        /// The behaviour is a copy of the template, as Unity's serializer makes one.
+        /// The behaviour is a copy of the template, as Unity's serializer makes one; OnPlayableCreate follows.
         /// </summary>
         public static ScriptPlayable<T> Create(PlayableGraph graph, T template, int inputCount = 0)
         {
-            var behaviour = template == null ? new T()
-                : (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(template, null);
+            var behaviour = template == null ? new T() : (T)_clone.Invoke(template, null);
             var node = graph.AddNode(behaviour as PlayableBehaviour, inputCount);
-            (behaviour as PlayableBehaviour)?.OnPlayableCreate(new Playable(node));
+            node.Behaviour?.OnPlayableCreate(new Playable(node));
             return new ScriptPlayable<T>(node);
         }
 
@@ -175,9 +177,9 @@ namespace UnityEngine.Playables
 
         public static explicit operator ScriptPlayable<T>(Playable playable)
         {
-            if (!(playable.Node.Behaviour is T))
+            if (!(playable.Node?.Behaviour is T))
             {
-                throw new InvalidCastException("Can't cast a playable of " + playable.Node.Behaviour?.GetType().Name + " to ScriptPlayable<" + typeof(T).Name + ">");
+                throw new InvalidCastException("Can't cast this playable to ScriptPlayable<" + typeof(T).Name + ">");
             }
             return new ScriptPlayable<T>(playable.Node);
         }
@@ -200,7 +202,13 @@ namespace UnityEngine.Playables
 
         internal PlayableNode AddNode(PlayableBehaviour behaviour, int inputCount)
         {
-            var node = new PlayableNode { Graph = this, Behaviour = behaviour };
+            var node = new PlayableNode
+            {
+                Graph = this,
+                Behaviour = behaviour,
+                Inputs = new PlayableNode[inputCount],
+                Weights = new float[inputCount]
+            };
             Nodes.Add(node);
             return node;
         }
@@ -210,13 +218,6 @@ namespace UnityEngine.Playables
     {
         Paused,
         Playing
-    }
-
-    public enum DirectorWrapMode
-    {
-        Hold,
-        Loop,
-        None
     }
 
     public class PlayableAsset : ScriptableObject
@@ -230,9 +231,12 @@ namespace UnityEngine.Playables
     }
 
     /// <summary>
-    /// Plays a TimelineAsset: builds one mixer per track with one input per clip, then each frame sets the
-    /// input weights, sends OnBehaviourPlay / OnBehaviourPause as the playhead enters and leaves clips, and
-    /// ProcessFrame to the active clips and the mixers, with the track's binding as player data.
+    /// Plays a TimelineAsset. Play builds one mixer per track (CreateTrackMixer) with one input per clip
+    /// (the track's CreatePlayable). Each frame the playhead moves on by the frame's delta time, or stays
+    /// where `time` was set; the input weights follow the clips (ramping where clips overlap), clips get
+    /// OnBehaviourPlay / OnBehaviourPause as the playhead enters and leaves them, then ProcessFrame goes to
+    /// the playing clips and to the mixer, with the track's binding as player data. At the end of the
+    /// timeline the director stops, which destroys the graph.
     /// </summary>
     public sealed class PlayableDirector : Behaviour, IExposedPropertyTable
     {
@@ -240,26 +244,22 @@ namespace UnityEngine.Playables
         {
             public TrackAsset Track;
             public PlayableNode Mixer;
-            public List<TimelineClip> Clips;
-            public bool[] Active;
+            public TimelineClip[] Clips;
+            public bool[] Playing;
         }
 
         private readonly Dictionary<Object, Object> _bindings = new Dictionary<Object, Object>();
         private readonly Dictionary<string, Object> _references = new Dictionary<string, Object>();
-        private List<TrackPlayback> _tracks;
+        private readonly List<TrackPlayback> _tracks = new List<TrackPlayback>();
         private PlayableGraph _graph;
         private double _time;
         private bool _timeSet;
 
         public PlayableAsset playableAsset { get; set; }
 
-        public DirectorWrapMode extrapolationMode { get; set; } = DirectorWrapMode.None;
-
         public bool playOnAwake { get; set; } = true;
 
         public PlayState state { get; private set; } = PlayState.Paused;
-
-        public double duration => playableAsset != null ? playableAsset.duration : 0;
 
         /// <summary>
         /// Setting the time moves the playhead: the next frame plays from there.
@@ -279,11 +279,6 @@ namespace UnityEngine.Playables
             _bindings[key] = value;
         }
 
-        public Object GetGenericBinding(Object key)
-        {
-            return key != null && _bindings.TryGetValue(key, out var value) ? value : null;
-        }
-
         public void SetReferenceValue(PropertyName id, Object value)
         {
             _references[id.ToString()] = value;
@@ -291,16 +286,19 @@ namespace UnityEngine.Playables
 
         public Object GetReferenceValue(PropertyName id, out bool idValid)
         {
-            idValid = id.ToString() != null && _references.ContainsKey(id.ToString());
-            return idValid ? _references[id.ToString()] : null;
+            Object value = null;
+            idValid = id.ToString() != null && _references.TryGetValue(id.ToString(), out value);
+            return value;
         }
 
+        /// <summary>
+        /// Builds the graph and plays from the current time, or resumes a paused director.
+        /// </summary>
         public void Play()
         {
             if (_graph == null)
             {
                 BuildGraph();
-                _time = 0;
                 _timeSet = true;
             }
             state = PlayState.Playing;
@@ -313,37 +311,43 @@ namespace UnityEngine.Playables
                 return;
             }
             state = PlayState.Paused;
-            ForEachActive((node, clip) => node.Behaviour?.OnBehaviourPause(new Playable(node), Frame(0f)));
+            PauseClips();
         }
 
+        /// <summary>
+        /// The clips under the playhead get OnBehaviourPlay again on the next frame.
+        /// </summary>
         public void Resume()
         {
-            if (_graph == null || state == PlayState.Playing)
+            if (_graph != null)
             {
-                return;
+                state = PlayState.Playing;
             }
-            state = PlayState.Playing;
-            ForEachActive((node, clip) => node.Behaviour?.OnBehaviourPlay(new Playable(node), Frame(0f)));
         }
 
+        /// <summary>
+        /// Pauses the playing clips, destroys the graph (OnPlayableDestroy) and puts the playhead back to 0.
+        /// </summary>
         public void Stop()
         {
             if (_graph == null)
             {
                 return;
             }
-            ForEachActive((node, clip) => node.Behaviour?.OnBehaviourPause(new Playable(node), Frame(0f)));
-            foreach (var node in _graph.Nodes)
+            state = PlayState.Paused;
+            PauseClips();
+            var nodes = _graph.Nodes;
+            _graph = null;
+            _tracks.Clear();
+            _time = 0;
+            _timeSet = false;
+            foreach (var node in nodes)
             {
                 node.Behaviour?.OnPlayableDestroy(new Playable(node));
             }
-            _graph = null;
-            _tracks = null;
-            _time = 0;
-            state = PlayState.Paused;
         }
 
-        private void Start()
+        private void Awake()
         {
             if (playOnAwake && playableAsset != null)
             {
@@ -356,24 +360,18 @@ namespace UnityEngine.Playables
             Stop();
         }
 
-        private static FrameData Frame(float deltaTime)
+        private void PauseClips()
         {
-            return new FrameData { deltaTime = deltaTime };
-        }
-
-        private void ForEachActive(Action<PlayableNode, TimelineClip> action)
-        {
-            if (_tracks == null)
-            {
-                return;
-            }
+            var frame = new FrameData { deltaTime = Time.deltaTime };
             foreach (var track in _tracks)
             {
-                for (int i = 0; i < track.Clips.Count; i++)
+                for (int i = 0; i < track.Clips.Length; i++)
                 {
-                    if (track.Active[i])
+                    if (track.Playing[i])
                     {
-                        action(track.Mixer.Inputs[i], track.Clips[i]);
+                        track.Playing[i] = false;
+                        var node = track.Mixer.Inputs[i];
+                        node.Behaviour?.OnBehaviourPause(new Playable(node), frame);
                     }
                 }
             }
@@ -382,35 +380,30 @@ namespace UnityEngine.Playables
         private void BuildGraph()
         {
             _graph = new PlayableGraph(this);
-            _tracks = new List<TrackPlayback>();
-            var timeline = playableAsset as TimelineAsset;
-            if (timeline == null)
+            if (!(playableAsset is TimelineAsset timeline))
             {
                 return;
             }
             foreach (var track in timeline.GetOutputTracks())
             {
-                var clips = track.GetClips().ToList();
-                var inputs = clips.Select(clip =>
+                var clips = new List<TimelineClip>(track.GetClips()).ToArray();
+                var mixer = track.CreateTrackMixer(_graph, gameObject, clips.Length).Node;
+                for (int i = 0; i < clips.Length; i++)
                 {
-                    var playable = track.CreateClipPlayable(_graph, gameObject, clip);
-                    playable.Node.Duration = clip.duration;
-                    return playable.Node;
-                }).ToList();
-                var mixer = track.CreateTrackMixer(_graph, gameObject, clips.Count).Node;
-                mixer.Inputs.Clear();
-                mixer.Weights.Clear();
-                mixer.Inputs.AddRange(inputs);
-                mixer.Weights.AddRange(inputs.Select(_ => 0f));
-                _tracks.Add(new TrackPlayback { Track = track, Mixer = mixer, Clips = clips, Active = new bool[clips.Count] });
+                    var input = track.CreateClipPlayable(_graph, gameObject, clips[i]).Node;
+                    input.Duration = clips[i].duration;
+                    mixer.Inputs[i] = input;
+                }
+                _tracks.Add(new TrackPlayback { Track = track, Mixer = mixer, Clips = clips, Playing = new bool[clips.Length] });
             }
         }
 
         internal static void UpdateDirectors()
         {
-            foreach (var director in Engine.Components.OfType<PlayableDirector>().ToList())
+            foreach (var component in Engine.Components.ToArray())
             {
-                if (director.IsAlive && director.state == PlayState.Playing && director.isActiveAndEnabled)
+                if (component is PlayableDirector director && director.IsAlive && director.state == PlayState.Playing
+                    && director.isActiveAndEnabled)
                 {
                     director.Evaluate(Time.deltaTime);
                 }
@@ -424,55 +417,51 @@ namespace UnityEngine.Playables
                 _time += deltaTime;
             }
             _timeSet = false;
-            if (duration > 0 && _time >= duration)
+            if (_time >= playableAsset.duration)
             {
-                if (extrapolationMode == DirectorWrapMode.Loop)
-                {
-                    _time %= duration;
-                }
-                else if (extrapolationMode == DirectorWrapMode.None)
-                {
-                    Stop();
-                    return;
-                }
-                else
-                {
-                    _time = duration;
-                }
+                Stop();
+                return;
             }
-            var frame = Frame(deltaTime);
-            foreach (var track in _tracks.ToList())
+            var graph = _graph;
+            double now = _time;
+            var frame = new FrameData { deltaTime = deltaTime };
+            foreach (var track in _tracks.ToArray())
             {
-                if (_tracks == null)
+                _bindings.TryGetValue(track.Track, out var binding);
+                var clips = track.Clips;
+                var inputs = track.Mixer.Inputs;
+                var playing = new bool[clips.Length];
+                for (int i = 0; i < clips.Length; i++)
+                {
+                    bool inClip = now >= clips[i].start && now < clips[i].end;
+                    track.Mixer.Weights[i] = inClip ? clips[i].WeightAt(now) : 0f;
+                    // A clip pausing the director stops the others from playing this frame.
+                    playing[i] = inClip && state == PlayState.Playing;
+                    if (track.Playing[i] && !playing[i])
+                    {
+                        track.Playing[i] = false;
+                        inputs[i].Behaviour?.OnBehaviourPause(new Playable(inputs[i]), frame);
+                    }
+                }
+                for (int i = 0; i < clips.Length; i++)
+                {
+                    if (playing[i] && !track.Playing[i])
+                    {
+                        track.Playing[i] = true;
+                        inputs[i].Behaviour?.OnBehaviourPlay(new Playable(inputs[i]), frame);
+                    }
+                }
+                for (int i = 0; i < clips.Length; i++)
+                {
+                    if (track.Playing[i])
+                    {
+                        inputs[i].Behaviour?.ProcessFrame(new Playable(inputs[i]), frame, binding);
+                    }
+                }
+                track.Mixer.Behaviour?.ProcessFrame(new Playable(track.Mixer), frame, binding);
+                if (_graph != graph)
                 {
                     return;
-                }
-                var binding = GetGenericBinding(track.Track);
-                for (int i = 0; i < track.Clips.Count; i++)
-                {
-                    var clip = track.Clips[i];
-                    var node = track.Mixer.Inputs[i];
-                    float weight = clip.WeightAt(_time);
-                    bool active = _time >= clip.start && _time < clip.end;
-                    track.Mixer.Weights[i] = active ? weight : 0f;
-                    if (active && !track.Active[i])
-                    {
-                        track.Active[i] = true;
-                        node.Behaviour?.OnBehaviourPlay(new Playable(node), frame);
-                    }
-                    else if (!active && track.Active[i])
-                    {
-                        track.Active[i] = false;
-                        node.Behaviour?.OnBehaviourPause(new Playable(node), frame);
-                    }
-                    if (active && state == PlayState.Playing)
-                    {
-                        node.Behaviour?.ProcessFrame(new Playable(node), frame, binding);
-                    }
-                }
-                if (state == PlayState.Playing)
-                {
-                    track.Mixer.Behaviour?.ProcessFrame(new Playable(track.Mixer), frame, binding);
                 }
             }
         }

@@ -10,12 +10,7 @@ namespace UnityEngine.Timeline
     public enum ClipCaps
     {
         None = 0,
-        Looping = 1,
-        Extrapolation = 2,
-        ClipIn = 4,
-        SpeedMultiplier = 8,
-        Blending = 16,
-        All = ~0
+        Blending = 16
     }
 
     public interface ITimelineClipAsset
