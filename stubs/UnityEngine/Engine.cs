@@ -185,7 +185,7 @@ namespace UnityEngine
             {
                 if (type == typeof(RectTransform) && !(go.transform is RectTransform))
                 {
-                    var rect = new RectTransform { _gameObject = go };
+                    var rect = new RectTransform();
                     rect.CopyFrom(go.transform);
                     var old = go.transform;
                     go.SetTransform(rect);
