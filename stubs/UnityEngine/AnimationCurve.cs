@@ -58,30 +58,6 @@ namespace UnityEngine
 
         public Keyframe this[int index] { get { return m_Keys[index]; } }
 
-        public int AddKey(float time, float value)
-        {
-            int index = InsertIndex(time);
-            if (index < 0)
-                return -1;
-            // Smooth tangent: slope between the neighbouring keys, flat at either end of the curve.
-            float tangent = 0f;
-            if (index > 0 && index < m_Keys.Length)
-            {
-                Keyframe prev = m_Keys[index - 1];
-                Keyframe next = m_Keys[index];
-                tangent = (next.value - prev.value) / (next.time - prev.time);
-            }
-            return Insert(index, new Keyframe(time, value, tangent, tangent));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            int index = InsertIndex(key.time);
-            if (index < 0)
-                return -1;
-            return Insert(index, key);
-        }
-
         public float Evaluate(float time)
         {
             int count = m_Keys.Length;
@@ -122,18 +98,6 @@ namespace UnityEngine
             return new AnimationCurve(
                 new Keyframe(timeStart, valueStart, slope, slope),
                 new Keyframe(timeEnd, valueEnd, slope, slope));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         private int InsertIndex(float time)

@@ -34,7 +34,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = deltaTime;
-            Time.unscaledTime += deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
@@ -350,7 +349,6 @@ namespace UnityEngine
             Physics2D.Simulate(Time.fixedDeltaTime);
             _fixedStepCount++;
             ResumeCoroutines(Phase.FixedUpdate);
-            Time.fixedTime += Time.fixedDeltaTime;
             Time.deltaTime = deltaTime;
         }
 

@@ -17,11 +17,6 @@ namespace UnityEngine
             set => _name = value;
         }
 
-        public int GetInstanceID()
-        {
-            return _instanceId;
-        }
-
         internal bool IsAlive => !_destroyed;
 
         public static bool operator ==(Object a, Object b)

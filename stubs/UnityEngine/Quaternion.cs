@@ -208,12 +208,6 @@ namespace UnityEngine
             return new Quaternion(-rotation.x / n, -rotation.y / n, -rotation.z / n, rotation.w / n);
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > DotEqualityThreshold ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         public Quaternion normalized
         {
             get
@@ -228,11 +222,6 @@ namespace UnityEngine
         public void Normalize()
         {
             this = normalized;
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         private static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -261,27 +250,6 @@ namespace UnityEngine
                 a.y * wa + b.y * wb,
                 a.z * wa + b.z * wb,
                 a.w * wa + b.w * wb).normalized;
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float sign = Dot(a, b) < 0f ? -1f : 1f;
-            float wa = 1f - t;
-            float wb = t * sign;
-            return new Quaternion(
-                a.x * wa + b.x * wb,
-                a.y * wa + b.y * wb,
-                a.z * wa + b.z * wb,
-                a.w * wa + b.w * wb).normalized;
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-                return to;
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
 
         public override bool Equals(object other)

@@ -6,8 +6,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -17,8 +15,6 @@ namespace UnityEngine
             deltaTime = 0f;
             time = 0f;
             unscaledDeltaTime = 0f;
-            unscaledTime = 0f;
-            fixedTime = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;

@@ -32,35 +32,9 @@ namespace UnityEngine
         }
 
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-        public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z + w * w); } }
-
-        public Vector4 normalized
-        {
-            get
-            {
-                float mag = magnitude;
-                return mag > NormalizeEpsilon ? this / mag : zero;
-            }
-        }
-
-        public static float Dot(Vector4 a, Vector4 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-        }
-
-        public static float Distance(Vector4 a, Vector4 b)
-        {
-            return (a - b).magnitude;
-        }
 
         public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
         public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
@@ -81,8 +55,6 @@ namespace UnityEngine
 
         public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0f); }
         public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
-        public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0f, 0f); }
-        public static implicit operator Vector2(Vector4 v) { return new Vector2(v.x, v.y); }
 
         public override bool Equals(object other)
         {
