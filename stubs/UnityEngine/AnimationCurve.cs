@@ -1,36 +1,24 @@
 // Stand-in for UnityEngine.AnimationCurve and Keyframe (Unity's maths, computed as Unity documents it).
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
     [Serializable]
     public struct Keyframe
     {
-        private float m_Time;
-        private float m_Value;
-        private float m_InTangent;
-        private float m_OutTangent;
-
-        public Keyframe(float time, float value)
+        public Keyframe(float time, float value, float inTangent = 0f, float outTangent = 0f)
         {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = 0f;
-            m_OutTangent = 0f;
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
         }
 
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = inTangent;
-            m_OutTangent = outTangent;
-        }
-
-        public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
-        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
     }
 
     [Serializable]
@@ -100,42 +88,9 @@ namespace UnityEngine
                 new Keyframe(timeEnd, valueEnd, slope, slope));
         }
 
-        private int InsertIndex(float time)
-        {
-            int index = 0;
-            while (index < m_Keys.Length && m_Keys[index].time < time)
-                index++;
-            if (index < m_Keys.Length && m_Keys[index].time == time)
-                return -1;
-            return index;
-        }
-
-        private int Insert(int index, Keyframe key)
-        {
-            Keyframe[] result = new Keyframe[m_Keys.Length + 1];
-            Array.Copy(m_Keys, 0, result, 0, index);
-            result[index] = key;
-            Array.Copy(m_Keys, index, result, index + 1, m_Keys.Length - index);
-            m_Keys = result;
-            return index;
-        }
-
         private static Keyframe[] Sorted(Keyframe[] keys)
         {
-            Keyframe[] result = keys == null ? Array.Empty<Keyframe>() : (Keyframe[])keys.Clone();
-            // Insertion sort keeps keys with equal times in their given order.
-            for (int i = 1; i < result.Length; i++)
-            {
-                Keyframe key = result[i];
-                int j = i - 1;
-                while (j >= 0 && result[j].time > key.time)
-                {
-                    result[j + 1] = result[j];
-                    j--;
-                }
-                result[j + 1] = key;
-            }
-            return result;
+            return keys == null ? Array.Empty<Keyframe>() : keys.OrderBy(k => k.time).ToArray();
         }
     }
 }
