@@ -5,16 +5,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        A = 97,
-        D = 100,
-        E = 101,
-        Q = 113,
-        LeftArrow = 276,
-        RightArrow = 275
+        E = 101
     }
 
     public static class Input
