@@ -15,9 +15,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
         public float GetDistanceToPoint(Vector3 point)
         {
             return Vector3.Dot(m_Normal, point) + m_Distance;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rect (Unity's maths, computed as Unity documents it).
+// Stand-in for UnityEngine.Rect: a 2D rectangle from its corner, width and height.
 using System;
 
 namespace UnityEngine
@@ -6,81 +6,21 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        private float m_XMin;
-        private float m_YMin;
-        private float m_Width;
-        private float m_Height;
-
         public Rect(float x, float y, float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
         }
 
-        public float x { get { return m_XMin; } set { m_XMin = value; } }
-        public float y { get { return m_YMin; } set { m_YMin = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
-
-        public float xMin
-        {
-            get { return m_XMin; }
-            set
-            {
-                float oldXMax = xMax;
-                m_XMin = value;
-                m_Width = oldXMax - m_XMin;
-            }
-        }
-
-        public float yMin
-        {
-            get { return m_YMin; }
-            set
-            {
-                float oldYMax = yMax;
-                m_YMin = value;
-                m_Height = oldYMax - m_YMin;
-            }
-        }
-
-        public float xMax
-        {
-            get { return m_XMin + m_Width; }
-            set { m_Width = value - m_XMin; }
-        }
-
-        public float yMax
-        {
-            get { return m_YMin + m_Height; }
-            set { m_Height = value - m_YMin; }
-        }
-
-        public Vector2 position
-        {
-            get { return new Vector2(m_XMin, m_YMin); }
-            set
-            {
-                m_XMin = value.x;
-                m_YMin = value.y;
-            }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(m_Width, m_Height); }
-            set
-            {
-                m_Width = value.x;
-                m_Height = value.y;
-            }
-        }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
+        public float x { get; }
+        public float y { get; }
+        public float width { get; }
+        public float height { get; }
+        public float xMin => x;
+        public float yMin => y;
+        public float xMax => x + width;
+        public float yMax => y + height;
     }
 }
