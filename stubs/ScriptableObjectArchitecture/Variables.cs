@@ -61,6 +61,9 @@ namespace ScriptableObjectArchitecture
     public class IntVariable : BaseVariable<int, IntEvent> { }
     public class StringVariable : BaseVariable<string, StringEvent> { }
     public class GameObjectVariable : BaseVariable<GameObject, GameObjectEvent> { }
+    public class Vector2Variable : BaseVariable<Vector2, Vector2Event> { }
+    public class Vector3Variable : BaseVariable<Vector3, Vector3Event> { }
+    public class Vector4Variable : BaseVariable<Vector4, Vector4Event> { }
 
     /// <summary>
     /// Reads and writes its own constant, or the shared variable it points to.

@@ -97,6 +97,24 @@ namespace UnityEngine.Playables
         public PlayableNode[] Inputs;
         public float[] Weights;
         public double Duration;
+
+        /// <summary>
+        /// Calls the behaviour, if there is one; an exception is logged and the graph goes on, as in Unity's player.
+        /// </summary>
+        public void Send(Action<PlayableBehaviour, Playable> call)
+        {
+            try
+            {
+                if (Behaviour != null)
+                {
+                    call(Behaviour, new Playable(this));
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
     }
 
     public struct Playable
@@ -161,7 +179,7 @@ namespace UnityEngine.Playables
         {
             var behaviour = template == null ? new T() : (T)_clone.Invoke(template, null);
             var node = graph.AddNode(behaviour as PlayableBehaviour, inputCount);
-            node.Behaviour?.OnPlayableCreate(new Playable(node));
+            node.Send((b, p) => b.OnPlayableCreate(p));
             return new ScriptPlayable<T>(node);
         }
 
@@ -343,7 +361,7 @@ namespace UnityEngine.Playables
             _timeSet = false;
             foreach (var node in nodes)
             {
-                node.Behaviour?.OnPlayableDestroy(new Playable(node));
+                node.Send((b, p) => b.OnPlayableDestroy(p));
             }
         }
 
@@ -371,7 +389,7 @@ namespace UnityEngine.Playables
                     {
                         track.Playing[i] = false;
                         var node = track.Mixer.Inputs[i];
-                        node.Behaviour?.OnBehaviourPause(new Playable(node), frame);
+                        node.Send((b, p) => b.OnBehaviourPause(p, frame));
                     }
                 }
             }
@@ -440,7 +458,7 @@ namespace UnityEngine.Playables
                     if (track.Playing[i] && !playing[i])
                     {
                         track.Playing[i] = false;
-                        inputs[i].Behaviour?.OnBehaviourPause(new Playable(inputs[i]), frame);
+                        inputs[i].Send((b, p) => b.OnBehaviourPause(p, frame));
                     }
                 }
                 for (int i = 0; i < clips.Length; i++)
@@ -448,17 +466,17 @@ namespace UnityEngine.Playables
                     if (playing[i] && !track.Playing[i])
                     {
                         track.Playing[i] = true;
-                        inputs[i].Behaviour?.OnBehaviourPlay(new Playable(inputs[i]), frame);
+                        inputs[i].Send((b, p) => b.OnBehaviourPlay(p, frame));
                     }
                 }
                 for (int i = 0; i < clips.Length; i++)
                 {
                     if (track.Playing[i])
                     {
-                        inputs[i].Behaviour?.ProcessFrame(new Playable(inputs[i]), frame, binding);
+                        inputs[i].Send((b, p) => b.ProcessFrame(p, frame, binding));
                     }
                 }
-                track.Mixer.Behaviour?.ProcessFrame(new Playable(track.Mixer), frame, binding);
+                track.Mixer.Send((b, p) => b.ProcessFrame(p, frame, binding));
                 if (_graph != graph)
                 {
                     return;

@@ -13,6 +13,7 @@ namespace Tests.Framework
         {
             Assert.Equal(new Vector3(1, 1, 0), BezierUtilities.QuadraticCurve(Vector3.zero, new Vector3(1, 2, 0), new Vector3(2, 0, 0), 0.5f));
             Assert.Equal(new Vector3(2, 0, 0), BezierUtilities.Lerp(Vector3.zero, Vector3.right, 2f));
+            Assert.Equal(new Vector3(5.25f, 3.75f, 2.25f), BezierUtilities.QuadraticCurve(Vector3.zero, new Vector3(1, 2, 0), new Vector3(3, 3, 1), 1.5f));
             var points = new[] { Vector3.zero, Vector3.up, Vector3.one, Vector3.right, Vector3.forward, Vector3.one * 2 };
             Assert.Equal(points[0], BezierUtilities.RecursiveCurve(points, 0f));
             Assert.Equal(points[5], BezierUtilities.RecursiveCurve(points, 1f));

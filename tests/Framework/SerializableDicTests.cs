@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Framework.Area;
 using Framework.SerializableDic;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Framework
@@ -7,17 +9,20 @@ namespace Tests.Framework
     public class SerializableDicTests : EngineTest
     {
         [Fact]
-        public void EntriesSurviveSerializeThenDeserialize()
+        public void InstantiateCarriesTheEntriesThroughTheLists()
         {
-            var dic = new SerializableDic<string, int> { ["Enemy"] = 3, ["Boss"] = 1 };
+            var area = Add<SphereArea>(new GameObject("area"));
+            area.AddExtraData("kind", "forest");
+            Get<SerializableDic<string, string>>(area, "_extraData").OnBeforeSerialize();
+            area.AddExtraData("level", "2");
 
-            dic.OnBeforeSerialize();
-            dic.Clear();
-            dic.OnAfterDeserialize();
+            var clone = Object.Instantiate(area);
 
-            Assert.Equal(3, dic["Enemy"]);
-            Assert.Equal(1, dic["Boss"]);
-            Assert.Equal(2, dic.Count);
+            var cloned = Get<SerializableDic<string, string>>(clone, "_extraData");
+            Assert.Equal(new[] { "kind", "level" }, Get<List<string>>(cloned, "_keys"));
+            Assert.Equal(new[] { "forest", "2" }, Get<List<string>>(cloned, "_values"));
+            Assert.Equal("2", clone.GetExtraData("level"));
+            Assert.Equal(2, cloned.Count);
         }
 
         [Fact]

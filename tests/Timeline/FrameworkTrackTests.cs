@@ -182,6 +182,22 @@ namespace Tests.Timeline
             Assert.Equal(PlayState.Playing, director.state);
         }
 
+        [Fact]
+        public void AJumpToAMissingMarkerIsLoggedAndTheTimelinePlaysOn()
+        {
+            var track = Timeline.CreateTrack<TimeMachineTrack>("Loop");
+            Machine(track, 1, TimeMachineBehaviour.TimeMachineAction.JumpToMarker, ("_markerToJumpTo", "nowhere"));
+            Machine(track, 3, TimeMachineBehaviour.TimeMachineAction.Marker, ("_markerLabel", "end"));
+            var director = Director(d => { });
+
+            Engine.Run(2f);
+
+            Assert.Contains(Logs, log => log.type == LogType.Exception && log.message.StartsWith("KeyNotFoundException"));
+            Logs.Clear();
+            Assert.InRange(director.time, 1.9, 2.1);
+            Assert.Equal(PlayState.Playing, director.state);
+        }
+
         private static ExposedReference<Checker> Exposed(string name)
         {
             return new ExposedReference<Checker> { exposedName = name };

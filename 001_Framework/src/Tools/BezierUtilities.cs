@@ -21,10 +21,8 @@ namespace Framework.Tools
 
         public static Vector3 QuadraticCurve(Vector3 a, Vector3 b, Vector3 c, float t)
         {
-            // Vector3.Lerp clamps t to 0..1 while the final Lerp does not. For t outside 0..1 the
-            // result is therefore neither a clamped nor a true extrapolated curve point.
-            var p0 = Vector3.Lerp(a, b, t);
-            var p1 = Vector3.Lerp(b, c, t);
+            var p0 = Lerp(a, b, t);
+            var p1 = Lerp(b, c, t);
             return Lerp(p0, p1, t);
         }
 

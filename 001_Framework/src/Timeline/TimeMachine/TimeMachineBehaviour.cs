@@ -18,7 +18,8 @@ namespace Framework.Timeline.TimeMachine
         public Checker Checker;
 
         /// <summary>
-        /// Set by the mixer once a pause has run, so the clip does not pause again in the same pass.
+        /// Set by the mixer once a pause has run and never cleared, so the clip pauses only once for the
+        /// life of the graph, also when a jump plays it again.
         /// </summary>
         [HideInInspector]
         public bool ClipExecuted;
