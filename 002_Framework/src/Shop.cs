@@ -505,6 +505,15 @@ public class Shop : MonoBehaviour
     }
 
     /// <summary>
+    /// Deactivation stops the warning coroutines, so the warnings are hidden here.
+    /// </summary>
+    void OnDisable()
+    {
+        warning.SetActive(false);
+        warningFull.SetActive(false);
+    }
+
+    /// <summary>
     /// Page switches only toggle the two pages named, so the idol and boss shard pages are each
     /// reached from the consumable page and return to it.
     /// </summary>

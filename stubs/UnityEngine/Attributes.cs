@@ -84,9 +84,25 @@ namespace UnityEngine
         public int order { get; set; }
     }
 
+    public enum RuntimeInitializeLoadType
+    {
+        AfterSceneLoad,
+        BeforeSceneLoad
+    }
+
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
+        public RuntimeInitializeOnLoadMethodAttribute()
+        {
+        }
+
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
+        {
+            this.loadType = loadType;
+        }
+
+        public RuntimeInitializeLoadType loadType { get; }
     }
 
     public interface ISerializationCallbackReceiver

@@ -21,6 +21,7 @@ namespace UnityEngine
         private static readonly List<(MonoBehaviour target, string method, float time)> _invokes = new List<(MonoBehaviour, string, float)>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly List<MethodInfo> _afterSceneLoad = new List<MethodInfo>();
         private static int _loadDepth;
         private static float _fixedAccumulator;
         private static int _fixedStepCount;
@@ -100,10 +101,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs the [RuntimeInitializeOnLoadMethod] methods of the loaded assemblies, as the player does when it starts.
+        /// Runs the [RuntimeInitializeOnLoadMethod] methods of the loaded assemblies, as the player does when it starts:
+        /// the BeforeSceneLoad ones now, the others once the first scene has loaded.
         /// </summary>
         public static void StartPlayer()
         {
+            _afterSceneLoad.Clear();
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (assembly.IsDynamic || assembly == typeof(object).Assembly || assembly.FullName.StartsWith("System") || assembly.FullName.StartsWith("Microsoft") || assembly.FullName.StartsWith("xunit"))
@@ -114,12 +117,34 @@ namespace UnityEngine
                 {
                     foreach (var method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (method.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false))
+                        var attribute = method.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>(false);
+                        if (attribute == null)
+                        {
+                            continue;
+                        }
+                        if (attribute.loadType == RuntimeInitializeLoadType.BeforeSceneLoad)
                         {
                             method.Invoke(null, null);
                         }
+                        else
+                        {
+                            _afterSceneLoad.Add(method);
+                        }
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Runs the AfterSceneLoad methods held by StartPlayer, after the first scene's Awake and OnEnable.
+        /// </summary>
+        internal static void RunAfterSceneLoad()
+        {
+            var methods = _afterSceneLoad.ToList();
+            _afterSceneLoad.Clear();
+            foreach (var method in methods)
+            {
+                method.Invoke(null, null);
             }
         }
 
@@ -155,6 +180,7 @@ namespace UnityEngine
             _destroyQueue.Clear();
             _invokes.Clear();
             _coroutines.Clear();
+            _afterSceneLoad.Clear();
             _loadDepth = 0;
             _fixedAccumulator = 0f;
             Time.Reset();

@@ -300,6 +300,7 @@ namespace UnityEngine.SceneManagement
                 _loadingHandle = 0;
             }
             sceneLoaded?.Invoke(new Scene(data.Handle), mode);
+            Engine.RunAfterSceneLoad();
         }
 
         private static void UnloadNow(SceneData data)

@@ -70,6 +70,11 @@ namespace Tests.AddOns
 
             Assert.Equal(1, _faded);
             Assert.Equal(0f, _overlay.alpha);
+
+            Object.Destroy(GameObject.Find("fade"));
+            Engine.Step();
+            _trigger.Raise();
+            Assert.DoesNotContain(Logs, log => log.type == LogType.Error);
         }
     }
 }

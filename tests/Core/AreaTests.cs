@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Framework.Area;
 using UnityEngine;
@@ -42,6 +43,9 @@ namespace Tests.Core
 
             sphere.gameObject.SetActive(false);
             Assert.Null(manager.GetArea("Sphere"));
+
+            var twins = Add<AreaManager>(new GameObject("Twins"), ("_areas", new List<Area> { sphere, Area<SphereArea>("Sphere", Vector3.zero) }));
+            Assert.Same(sphere, twins.GetArea("Sphere"));
         }
 
         [Fact]
@@ -117,7 +121,7 @@ namespace Tests.Core
             ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
             var onCollider = Area<RectangleArea>("OnCollider", new Vector3(0, 20, 0), ("_width", 4f), ("_length", 4f),
                 ("_stickyMethod", RandomizedArea.StickyMethod.Collider), ("_alignYWithGround", true));
-            var onNavMesh = Area<SphereArea>("OnNavMesh", new Vector3(3, 5, 3), ("_stickyMethod", RandomizedArea.StickyMethod.Navmesh), ("_navMeshAreaMask", 0));
+            var onNavMesh = Area<SphereArea>("OnNavMesh", new Vector3(3, 5, 3), ("_stickyMethod", RandomizedArea.StickyMethod.Navmesh));
             var overNothing = Area<SphereArea>("OverNothing", new Vector3(500, 5, 0), ("_stickyMethod", RandomizedArea.StickyMethod.Collider));
 
             for (int i = 0; i < 20; i++)

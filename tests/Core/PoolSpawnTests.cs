@@ -70,6 +70,11 @@ namespace Tests.Core
             Assert.Same(first, pool.Get("Enemy"));
             Engine.Run(0.1f);
             Assert.True(first.gameObject.activeSelf);
+
+            first.SendBackToPool();
+            first.gameObject.SetActive(false);
+            Engine.Step();
+            Assert.Single(pool.GetPooledObjectsByType("Enemy"));
         }
 
         [Fact]
@@ -86,6 +91,14 @@ namespace Tests.Core
             pool.enabled = true;
             Engine.Step();
             Assert.Same(first, pool.GetPooledObjectsByType("Enemy")[0]);
+
+            var second = pool.Get("Enemy");
+            pool.enabled = false;
+            second.gameObject.SetActive(false);
+            Engine.Step();
+            pool.enabled = true;
+            Engine.Step();
+            Assert.Same(second, pool.GetPooledObjectsByType("Enemy")[0]);
         }
 
         [Fact]

@@ -68,6 +68,24 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void TheFirstScenesAwakeFindsTheBuildScenes()
+        {
+            string found = null;
+            UnitySceneManager.RegisterScene("Assets/Start.unity", () =>
+            {
+                var manager = new GameObject("Scenes").AddComponent<SceneManager>();
+                var awake = new GameObject("OnAwake").AddComponent<EventMethods>();
+                Get<UnityEvent>(awake, "_awakeEvent").AddListener(() => found = manager.GetFullSceneName("Camp"));
+            });
+            UnitySceneManager.RegisterScene("Assets/Forest/Camp.unity", () => { });
+            Engine.StartPlayer();
+            UnitySceneManager.LoadScene("Start");
+            Engine.Step();
+
+            Assert.Equal("Camp", found);
+        }
+
+        [Fact]
         public void SceneManagerWithFadeFadesReplacesThePreviousAdditiveSceneAndFadesBack()
         {
             Build("Assets/A.unity", "Assets/B.unity");

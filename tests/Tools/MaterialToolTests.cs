@@ -43,6 +43,11 @@ namespace Tests.Tools
             renderer.GetPropertyBlock(block, 0);
             Assert.Equal(Color.blue, block.GetColor(Shader.PropertyToID("_BaseColor")));
             Assert.Same(logo, block.GetTexture(Shader.PropertyToID("_MainTex")));
+
+            var bike = new GameObject("bike").AddComponent<MeshRenderer>();
+            Add<CustomMaterialColorSelector>(bike.gameObject, ("_renderer", bike), ("_defaultChoice", "Red"),
+                ("_colorSelection", new List<CustomMaterialColorSelector.MaterialChoice> { new CustomMaterialColorSelector.MaterialChoice { Name = "Red", Color = Color.red } }));
+            Assert.Equal(Color.red, ColorOf(bike, "_BaseColor"));
         }
 
         [Fact]

@@ -70,6 +70,9 @@ namespace Tests.Tools
             var velocityChange = Pushed(("_massSettings", 1), ("_force", new Vector3(4, 0, 0)));
             var atPosition = Pushed(("_force", new Vector3(4, 0, 0)), ("_offset", new Vector3(0, 0, 1)));
             var stopped = Pushed(("_applicationType", 1), ("_applyZeroAsForce", true), ("_torque", new Vector3(0, 1, 0)));
+            var twisted = Body("twisted", Vector3.zero, Vector3.zero);
+            twisted.transform.rotation = Quaternion.Euler(0, 90, 0);
+            Add<ApplyForce>(twisted.gameObject, ("_massSettings", 1), ("_isLocalSpace", true), ("_torque", new Vector3(0, 0, 1)));
 
             Engine.Run(1f, 0.02f);
 
@@ -81,6 +84,7 @@ namespace Tests.Tools
             Near(Vector3.zero, stopped.velocity);
             Near(new Vector3(0, 1, 0), stopped.angularVelocity);
             Assert.Equal(Mathf.Rad2Deg, stopped.transform.eulerAngles.y, 1);
+            Near(new Vector3(1, 0, 0), twisted.angularVelocity);
         }
 
         [Fact]
@@ -95,6 +99,11 @@ namespace Tests.Tools
             placed.transform.position = Vector3.one;
             Add<ApplyMotion>(placed, ("_positionType", ApplyMotion.ApplicationType.Set), ("_position", new Vector3(0, 5, 0)),
                 ("_rotationType", ApplyMotion.ApplicationType.Disable), ("_scaleType", ApplyMotion.ApplicationType.Set), ("_localScale", Vector3.one * 2));
+            var frame = new GameObject("frame");
+            frame.transform.rotation = Quaternion.Euler(0, 90, 0);
+            var turned = new GameObject("turned");
+            Add<ApplyMotion>(frame, ("_transform", turned.transform), ("_isLocalSpace", true), ("_positionType", ApplyMotion.ApplicationType.Disable),
+                ("_rotationType", ApplyMotion.ApplicationType.Set), ("_rotation", new Vector3(0, 0, 30)), ("_scaleType", ApplyMotion.ApplicationType.Disable));
 
             Engine.Run(1f, 0.125f);
 
@@ -104,6 +113,7 @@ namespace Tests.Tools
             Near(new Vector3(0.125f, 0, 0), deltas[0]);
             Near(new Vector3(0, 5, 0), placed.transform.position);
             Near(Vector3.one * 2, placed.transform.localScale);
+            Assert.True(Quaternion.Euler(0, 90, 0) * Quaternion.Euler(0, 0, 30) == turned.transform.rotation);
         }
 
         [Fact]

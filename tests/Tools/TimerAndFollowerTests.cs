@@ -122,7 +122,11 @@ namespace Tests.Tools
             Near(new Vector3(1, 5, 3), mirror.transform.position);
             Assert.True(leader.transform.rotation == mirror.transform.rotation);
             Near(new Vector3(1, 2, 1), mirror.transform.localScale);
-            Assert.False(Add<MirrorTransform>(new GameObject("unset")).enabled);
+            var unset = Add<MirrorTransform>(new GameObject("unset"));
+            Assert.False(unset.enabled);
+            unset.SetTargetToMirror(leader.transform);
+            Engine.Step();
+            Near(new Vector3(1, 2, 3), unset.transform.position);
         }
 
         [Fact]
@@ -146,6 +150,14 @@ namespace Tests.Tools
 
             Assert.Equal(new[] { "max", "start", "stop", "lost" }, heard);
             Assert.False(look.enabled);
+
+            var dial = new GameObject("dial");
+            var hand = new GameObject("hand");
+            hand.transform.parent = dial.transform;
+            target.transform.position = new Vector3(-1, 1, 0);
+            Add<LookAtTarget>(dial, ("_target", target.transform), ("_rotator", hand.transform), ("_rotationSpeed", 100f), ("_rotationMinMax", new Vector2(-180, 180)));
+            Engine.Step(0.02f);
+            Assert.Equal(45f, hand.transform.localEulerAngles.z, 3);
         }
     }
 }

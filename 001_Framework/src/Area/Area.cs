@@ -227,8 +227,8 @@ namespace Framework.Area
             if (null == _areaManager)
                 return;
             
-            // Removes by name, so this can remove another area that shares the same name.
-            _areaManager.RemoveArea(GetName());
+            // Removes this area itself, not another area that shares its name.
+            _areaManager.RemoveArea(this);
         }
     }
 }

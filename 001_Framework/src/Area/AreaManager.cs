@@ -41,8 +41,8 @@ namespace Framework.Area
                 if(_seed > 0)
                     item.Seed = Mathf.Abs(_seed + item.name.GetHashCode());
                 
-                // Dictionary.Add throws if two areas share a name, which aborts the rebuild.
-                _cachedArea.Add(item.GetName(), item);
+                // When two areas share a name, the first in the list wins.
+                _cachedArea.TryAdd(item.GetName(), item);
             }
         }
 

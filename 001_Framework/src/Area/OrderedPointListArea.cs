@@ -27,8 +27,7 @@ namespace Framework.Area
 
         private string _currentLocation = string.Empty;
         /// <summary>
-        /// Direction state for PingPong. Index lookups mutate it, so even a read-only query can
-        /// flip the walk.
+        /// Direction state for PingPong. Index lookups mutate it; the order check puts it back.
         /// </summary>
         private bool _reversed;
 
@@ -107,22 +106,26 @@ namespace Framework.Area
         public bool IsRightOrder(string firstLocation, string secondLocation)
         {
             var currentLocation = GetNamedLocation(firstLocation);
+            // The walk below can flip the PingPong direction, so it is put back before returning.
+            var reversed = _reversed;
             var steps = 0;
             // The step cap of twice the point count stops looped or ping-pong lists from cycling
             // forever when the second name is never reached.
             while (currentLocation != null && steps++ < Points.Count * 2)
             {
-                // Each step goes through GetNextLocation, which can flip the PingPong direction as
-                // a side effect.
                 var next = GetNextLocation(currentLocation.Value.Name);
                 if (next != null)
                 {
                     if (next.Value.Name == secondLocation)
+                    {
+                        _reversed = reversed;
                         return true;
+                    }
                 }
                 currentLocation = next;
             }
 
+            _reversed = reversed;
             return false;
         }
 

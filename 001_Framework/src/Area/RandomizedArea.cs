@@ -183,7 +183,7 @@ namespace Framework.Area
                 case StickyMethod.Navmesh:
                 {
                     if (NavMesh.SamplePosition(location.Position, out var navMeshHit, Mathf.Infinity,
-                            1 << _navMeshAreaMask))
+                            _navMeshAreaMask))
                     {
                         location.Position = navMeshHit.position;
 

@@ -146,6 +146,8 @@ namespace Framework.Area
             // Back to original Texture
             if (!Application.isPlaying)
             {
+                if (_densityTexture != originalTexture)
+                    DestroyImmediate(_densityTexture);
                 _densityTexture = originalTexture;
             }
             

@@ -48,10 +48,11 @@ namespace Framework.Core
 
         // MARK: Unity lifecycle
 
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         static void InitStaticAvailableScenesList()
         {
-            // Runs automatically at runtime start, before any lookup uses the list.
+            // Runs automatically at runtime start, before the first scene's Awake calls can use
+            // the list.
             _availableSceneList = GetAvailableScenes();
         }
 
@@ -107,7 +108,11 @@ namespace Framework.Core
 
             UnityEngine.Debug.Log("[SceneManager] LoadScene " + sceneName + " starts");
 
-            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(fullSceneName, mode).completed += (asyncOp) =>
+            var loadOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(fullSceneName, mode);
+            // Unity logs an error and hands back no operation when no build scene matches.
+            if (null == loadOperation) return;
+
+            loadOperation.completed += (asyncOp) =>
             {
                 stopWatch.Stop();
                 TimeSpan ts = stopWatch.Elapsed;
@@ -142,7 +147,11 @@ namespace Framework.Core
 
             UnityEngine.Debug.Log("[SceneManager] UnloadScene " + sceneName + " starts");
 
-            UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(fullSceneName, UnloadSceneOptions.UnloadAllEmbeddedSceneObjects).completed += (asyncOp) =>
+            var unloadOperation = UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(fullSceneName, UnloadSceneOptions.UnloadAllEmbeddedSceneObjects);
+            // Unity logs an error and hands back no operation when no such scene is loaded.
+            if (null == unloadOperation) return;
+
+            unloadOperation.completed += (asyncOp) =>
             {
                 stopWatch.Stop();
                 TimeSpan ts = stopWatch.Elapsed;

@@ -91,7 +91,8 @@ namespace Framework.Physic
             var forceMode = GetForceMode(fromFrame);
             if (Vector3.zero != _torque)
             {
-                _rigidbody.AddTorque(_torque, forceMode);
+                var torque = _isLocalSpace ? transform.TransformDirection(_torque) : _torque;
+                _rigidbody.AddTorque(torque, forceMode);
             }
             if (Vector3.zero != _force)
             {

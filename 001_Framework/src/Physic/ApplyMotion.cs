@@ -147,9 +147,9 @@ namespace Framework.Physic
                     _transform.Rotate(delta, _isLocalSpace ? Space.Self : Space.World);
                     break;
                 case ApplicationType.Set:
-                    // Direction transform is applied to Euler angles here; the Add branch uses
-                    // Space.Self instead.
-                    var rotation = _isLocalSpace ? transform.TransformDirection(_rotation) : _rotation;
+                    // In local space the Euler angles are a rotation within this component's own
+                    // rotation, as the position is a direction within it.
+                    var rotation = _isLocalSpace ? (transform.rotation * Quaternion.Euler(_rotation)).eulerAngles : _rotation;
                     // Subtracted Euler angles may jump by 360 degrees near wraparound.
                     delta = rotation - _transform.eulerAngles;
                     _transform.eulerAngles = rotation;

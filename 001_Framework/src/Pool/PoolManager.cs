@@ -211,7 +211,9 @@ namespace Framework.Pool
 
         private void SendBackToPoolNow(Poolable poolable)
         {
-            if (poolable != null)
+            // An object sent back twice, such as by SendBackToPool and a disable in one frame, is
+            // pooled once.
+            if (poolable != null && GetOutsideThePoolObjectsByType(poolable.GetInstanceType()).Contains(poolable))
             {
                 var instanceType = poolable.GetInstanceType();
 

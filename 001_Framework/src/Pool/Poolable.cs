@@ -131,12 +131,13 @@ namespace Framework.Pool
 
         /// <summary>
         /// Restores the manager and completes any send-back that was postponed while the pool was
-        /// disabled.
+        /// disabled, also that of an object outside the pool deactivated meanwhile.
         /// </summary>
         public void OnPoolEnable(IPoolManager poolManager, bool currentInsideThePool)
         {
             PoolManager = poolManager;
-            if (_shouldSendBackToPool)
+            if (_shouldSendBackToPool || (!currentInsideThePool && AutoSendBackToPoolOnDisable &&
+                    !(_onlyConsiderSelfDeactivation ? gameObject.activeSelf : gameObject.activeInHierarchy)))
             {
                 _shouldSendBackToPool = false;
                 SendBackToPool();

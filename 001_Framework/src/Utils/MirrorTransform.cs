@@ -56,7 +56,7 @@ namespace Framework.Utils
         private void Awake()
         {
             // Without a source the component disables itself; assigning one later through
-            // SetTargetToMirror does not re-enable it.
+            // SetTargetToMirror enables it again.
             if (null == _targetToMirror)
             {
                 enabled = false;
@@ -72,6 +72,7 @@ namespace Framework.Utils
         public void SetTargetToMirror(Transform newTarget)
         {
             _targetToMirror = newTarget;
+            enabled = null != _targetToMirror;
         }
 
         public void SetTargetToApply(Transform newTarget)

@@ -6,7 +6,7 @@ namespace Framework.Timeline.TimeMachine
     [AddComponentMenu("Framework/Timeline/TimeMachine/CheckerComposite")]
     public class CheckerComposite : Checker, Checker.IValueChangeListener
     {
-        private List<Checker> checkers;
+        private List<Checker> checkers = new List<Checker>();
     
         /// <summary>
         /// Runs in Start, so the children's Awake has already built their listener lists.

@@ -35,7 +35,8 @@ namespace Framework.Tools.Materials
         protected override void OnEnable()
         {
             // The default is chosen before base.OnEnable, so an apply on enable already uses that
-            // colour.
+            // colour; the IDs are prepared first, as choosing it applies it when self-applying.
+            PreparePropertyIDs();
             SetPropertyByName(_defaultChoice);
             base.OnEnable();
         }

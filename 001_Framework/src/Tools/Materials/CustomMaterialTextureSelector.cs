@@ -33,7 +33,9 @@ namespace Framework.Tools.Materials
 
         protected override void OnEnable()
         {
-            // The default is chosen before base.OnEnable, so an apply on enable uses that texture.
+            // The default is chosen before base.OnEnable, so an apply on enable uses that texture;
+            // the IDs are prepared first, as choosing it applies it when self-applying.
+            PreparePropertyIDs();
             SetPropertyByName(_defaultChoice);
             base.OnEnable();
         }

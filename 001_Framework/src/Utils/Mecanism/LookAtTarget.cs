@@ -52,6 +52,7 @@ namespace Framework.Utils.Mecanism
         private float _distanceToTarget;
         private Vector3 _minVector;
         private Vector3 _maxVector;
+        private Vector3 _referenceDirection;
 
         private const float c_deltaAngle = 0.1f;
 
@@ -149,12 +150,14 @@ namespace Framework.Utils.Mecanism
 
         /// <summary>
         /// The limit vectors are computed once, in world space, from the pose and limits at Awake.
-        /// Later changes to rotation or limits are not reflected in them.
+        /// Later changes to rotation or limits are not reflected in them. Angles are measured from
+        /// local forward, or from local up when the axis is forward itself.
         /// </summary>
         void Awake()
         {
-            _minVector = Quaternion.AngleAxis(MinAngle, _rotationAxis) * Vector3.forward;
-            _maxVector = Quaternion.AngleAxis(MaxAngle, _rotationAxis) * Vector3.forward;
+            _referenceDirection = Vector3.Cross(_rotationAxis, Vector3.forward) == Vector3.zero ? Vector3.up : Vector3.forward;
+            _minVector = Quaternion.AngleAxis(MinAngle, _rotationAxis) * _referenceDirection;
+            _maxVector = Quaternion.AngleAxis(MaxAngle, _rotationAxis) * _referenceDirection;
             _minVector = this.transform.TransformDirection(_minVector);
             _maxVector = this.transform.TransformDirection(_maxVector);
         }
@@ -174,8 +177,8 @@ namespace Framework.Utils.Mecanism
             // through the local origin that is normal to the rotation axis.
             Vector3 targetPosition = ProjectOnRotationPlane(Target.position);
 
-            // The signed angle from local forward around the axis lies in -180..180.
-            _targetAngle = Vector3.SignedAngle(Vector3.forward, targetPosition, _rotationAxis);
+            // The signed angle from the reference direction around the axis lies in -180..180.
+            _targetAngle = Vector3.SignedAngle(_referenceDirection, targetPosition, _rotationAxis);
             // Lerp by deltaTime * speed closes a fixed fraction of the remaining gap each frame.
             // For example, speed 5 at 0.02 s covers 10% of it. A product of 1 or more snaps
             // straight to the target.

@@ -36,8 +36,13 @@ namespace Framework.WithDependencies.Utils
         private void Awake()
         {
             _screenFader = FindObjectOfType<MainCameraFader>();
-            // The listener is added once in Awake and never removed in the code shown.
+            // The listener is added once in Awake and removed when this component is destroyed.
             _eventToListen.AddListener(OnEventRaised);
+        }
+
+        private void OnDestroy()
+        {
+            _eventToListen.RemoveListener(OnEventRaised);
         }
 
         private void OnEventRaised()
