@@ -67,12 +67,12 @@ namespace Framework.Area
 
             var p2 = dir * range;
 
-            var z = 0f;
+            var y = 0f;
             if (_thickness > 0)
-                z = Randomizer.Range(- _thickness / 2, _thickness / 2);
+                y = Randomizer.Range(- _thickness / 2, _thickness / 2);
             
             // The disk lies in the local XZ plane, and thickness spreads points along local Y.
-            var val = new Vector3(p2.x, z, p2.y);
+            var val = new Vector3(p2.x, y, p2.y);
             return transform.TransformPoint(val);
         }
     }

@@ -177,20 +177,20 @@ namespace Framework.Area
         
         public int GetPreviousIndex(int index)
         {
-            var nextIndex = index;
+            var previousIndex = index;
 
             switch (PointListOrderType)
             {
                 // Index bounces between min and max value
                 case OrderType.PingPong:
                 {
-                    nextIndex = _reversed ? index + 1 : index - 1;
+                    previousIndex = _reversed ? index + 1 : index - 1;
 
                     // Go back and forth between start and end of the list.
-                    if (nextIndex < 0 || nextIndex == Points.Count)
+                    if (previousIndex < 0 || previousIndex == Points.Count)
                     {
                         _reversed = !_reversed;
-                        nextIndex = _reversed ? index + 1 : index - 1;
+                        previousIndex = _reversed ? index + 1 : index - 1;
                     }
 
                     break;
@@ -201,7 +201,7 @@ namespace Framework.Area
                 {
                     // Adding the point count keeps the modulo non-negative. Example: with 4
                     // points, index 0 gives 3.
-                    nextIndex = ((index - 1 + Points.Count) % Points.Count);
+                    previousIndex = ((index - 1 + Points.Count) % Points.Count);
                     break;
                 }
 
@@ -210,13 +210,13 @@ namespace Framework.Area
                 default:
                 {
                     // At index 0 this gives -1, which callers treat as no previous point.
-                    nextIndex = index - 1;
+                    previousIndex = index - 1;
 
                     break;
                 }
             }
 
-            return nextIndex;
+            return previousIndex;
         }
 
         private Location GetLocation(Transform point)

@@ -86,14 +86,14 @@ namespace Framework.Area
             var x = coordinates.x - _width / 2;
             // Centres the rectangle on the transform. Width runs along local X and length along
             // local Z.
-            var y = coordinates.y - _length / 2;
+            var z = coordinates.y - _length / 2;
             
             
-            var z = 0f;
+            var y = 0f;
             if (_thickness > 0)
-                z = Randomizer.Range(- _thickness / 2, _thickness / 2);
+                y = Randomizer.Range(- _thickness / 2, _thickness / 2);
 
-            var val = new Vector3(x, z, y);
+            var val = new Vector3(x, y, z);
             return transform.TransformPoint(val);
         }
         

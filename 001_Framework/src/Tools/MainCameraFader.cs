@@ -43,7 +43,7 @@ namespace Framework.Tools
         /// Duration of the fade currently running. ApplyFade reads it every iteration, so a later
         /// DoFade changes the length of any fade still reading it.
         /// </summary>
-        private float _currentFadeDelay = 0;
+        private float _currentFadeDuration = 0;
 
         #endregion Fields
 
@@ -118,7 +118,7 @@ namespace Framework.Tools
         public void DoFade(float target, float? duration = null, Color? col = null)
         {
             var newColor = col ?? _fadeDefaultColor;
-            _currentFadeDelay = duration ?? _fadeDefaultDuration;
+            _currentFadeDuration = duration ?? _fadeDefaultDuration;
 
             if (_fadeImage.color != newColor)
             {
@@ -144,11 +144,11 @@ namespace Framework.Tools
             UpdateImageAlpha(alphaFrom);
             // A duration of zero or less skips the loop and the alpha snaps to the target after
             // one frame.
-            while (timeSpent < _currentFadeDelay)
+            while (timeSpent < _currentFadeDuration)
             {
                 timeSpent += Time.deltaTime;
 
-                float normalizedTime = Mathf.Clamp01(timeSpent / _currentFadeDelay);
+                float normalizedTime = Mathf.Clamp01(timeSpent / _currentFadeDuration);
                 float newAlpha = Mathf.Lerp(alphaFrom, alphaTo, normalizedTime);
                 UpdateImageAlpha(newAlpha);
 

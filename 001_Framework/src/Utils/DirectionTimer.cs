@@ -84,15 +84,14 @@ namespace Framework.Utils
             // Normalising is needed so the dot product with the unit forward vector equals the
             // cosine of the angle between them.
             directionToTarget.Normalize();
-            Vector3 targetDir = _observerTransform.forward;
+            Vector3 observerForward = _observerTransform.forward;
 
-            _currentDotProduct = Vector3.Dot(directionToTarget, targetDir);
+            _currentDotProduct = Vector3.Dot(directionToTarget, observerForward);
             // A larger dot product means a smaller angle, so this is true inside the trigger cone.
-            bool higherThanMaxThreshold = _currentDotProduct >= _minThresholdDotProductToTrigger;
-            bool lowerThanMinThreshold = _currentDotProduct < _maxThresholdDotProductToReset;
+            bool inValidAngle = _currentDotProduct >= _minThresholdDotProductToTrigger;
+            bool inInvalidAngle = _currentDotProduct < _maxThresholdDotProductToReset;
 
             bool timerIsNotDone = !_done;
-            bool inValidAngle = higherThanMaxThreshold;
             if (timerIsNotDone && inValidAngle)
             {
                 _timer += Time.deltaTime;
@@ -109,7 +108,6 @@ namespace Framework.Utils
             }
 
             bool timerIsDone = _done;
-            bool inInvalidAngle = lowerThanMinThreshold;
             // Reset only fires after a completed look and once the angle exceeds the reset
             // threshold, which gives hysteresis between the two angles.
             if (timerIsDone && inInvalidAngle)

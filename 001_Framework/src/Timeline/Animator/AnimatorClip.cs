@@ -20,16 +20,16 @@ namespace Framework.Timeline.Animator
                 /// </summary>
                 public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
                 {
-                        ScriptPlayable<AnimatorBehaviour> playablePause = ScriptPlayable<AnimatorBehaviour>.Create(graph);
-                        AnimatorBehaviour pause = playablePause.GetBehaviour();
-                        pause.ParameterName = _parameterName;
-                        pause.ParameterType = _parameterType;
-                        pause.ApplyOnlyOnce = _applyOnlyOnce;
-                        pause.FloatParameterValue = _floatParameterValue;
-                        pause.BoolParameterValue = _boolParameterValue;
-                        pause.IntParameterValue = _intParameterValue;
+                        ScriptPlayable<AnimatorBehaviour> playable = ScriptPlayable<AnimatorBehaviour>.Create(graph);
+                        AnimatorBehaviour behaviour = playable.GetBehaviour();
+                        behaviour.ParameterName = _parameterName;
+                        behaviour.ParameterType = _parameterType;
+                        behaviour.ApplyOnlyOnce = _applyOnlyOnce;
+                        behaviour.FloatParameterValue = _floatParameterValue;
+                        behaviour.BoolParameterValue = _boolParameterValue;
+                        behaviour.IntParameterValue = _intParameterValue;
 
-                        return playablePause;
+                        return playable;
                 }
         }
 }

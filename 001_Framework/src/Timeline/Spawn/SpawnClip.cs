@@ -63,8 +63,8 @@ namespace Framework.Timeline.Spawn
 
                 public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
                 {
-                        ScriptPlayable<SpawnBehaviour> playablePause = ScriptPlayable<SpawnBehaviour>.Create(graph);
-                        SpawnBehaviour spawnControlBehaviour = playablePause.GetBehaviour();
+                        ScriptPlayable<SpawnBehaviour> playable = ScriptPlayable<SpawnBehaviour>.Create(graph);
+                        SpawnBehaviour spawnControlBehaviour = playable.GetBehaviour();
                         
                         spawnControlBehaviour.DisplayName = DisplayName;
                         spawnControlBehaviour.ClipStart = ClipStart;
@@ -79,7 +79,7 @@ namespace Framework.Timeline.Spawn
                         spawnControlBehaviour.Randomizer = Randomizer;
 
                         Debug.Log("[SpawnClip] > CreatePlayable (" + DisplayName + ")");
-                        return playablePause;
+                        return playable;
                 }
 
                 public enum AmountType

@@ -46,26 +46,26 @@ namespace Framework.Timeline.Spawn
                 /// </summary>
                 protected override Playable CreatePlayable(PlayableGraph graph, GameObject gameObject, TimelineClip clip)
                 {
-                        SpawnClip pauseControlClip = clip.asset as SpawnClip;
-                        if (pauseControlClip != null)
+                        SpawnClip spawnClip = clip.asset as SpawnClip;
+                        if (spawnClip != null)
                         {
-                                Debug.Log("SpawnTrack - CreatePlayable (" + name + "/" + pauseControlClip.DisplayName + ")");
-                                pauseControlClip.DisplayName = clip.displayName;
-                                pauseControlClip.ClipStart = clip.start;
-                                pauseControlClip.ClipEnd = clip.end;
+                                Debug.Log("SpawnTrack - CreatePlayable (" + name + "/" + spawnClip.DisplayName + ")");
+                                spawnClip.DisplayName = clip.displayName;
+                                spawnClip.ClipStart = clip.start;
+                                spawnClip.ClipEnd = clip.end;
                                 
                                 // A seed of zero or below is passed through so the clip stays
                                 // unseeded.
                                 if (_seed <= 0)
                                 {
-                                        pauseControlClip.Seed = _seed;
+                                        spawnClip.Seed = _seed;
                                 }
                                 else
                                 {
                                         // Mixing in the clip name gives each clip its own sequence
                                         // from one track seed; Abs keeps it non-negative, and a
                                         // result of 0 falls back to unseeded.
-                                        pauseControlClip.Seed = Mathf.Abs(_seed + pauseControlClip.DisplayName.GetHashCode());
+                                        spawnClip.Seed = Mathf.Abs(_seed + spawnClip.DisplayName.GetHashCode());
                                 }
                         }
                         

@@ -18,8 +18,8 @@ namespace Framework.Timeline.TimeMachine
                 public override Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount)
                 {
                         ScriptPlayable<TimeMachineMixerBehaviour> scriptPlayable = ScriptPlayable<TimeMachineMixerBehaviour>.Create(graph, inputCount);
-                        TimeMachineMixerBehaviour template = scriptPlayable.GetBehaviour();
-                        template.MarkerClips = new Dictionary<string, double>();
+                        TimeMachineMixerBehaviour mixer = scriptPlayable.GetBehaviour();
+                        mixer.MarkerClips = new Dictionary<string, double>();
 
                         var clips = GetClips();
                         foreach (TimelineClip clip in clips)
@@ -38,11 +38,11 @@ namespace Framework.Timeline.TimeMachine
                                                 // Only the first clip with a given label is
                                                 // recorded, so duplicate labels all resolve to the
                                                 // earliest one in clip order.
-                                                if (!template.MarkerClips.ContainsKey(c.MarkerLabel))
+                                                if (!mixer.MarkerClips.ContainsKey(c.MarkerLabel))
                                                 {
                                                         // The clip start, in timeline seconds, is what a
                                                         // jump to this label goes to.
-                                                        template.MarkerClips.Add(c.MarkerLabel, clip.start);
+                                                        mixer.MarkerClips.Add(c.MarkerLabel, clip.start);
                                                 }
                                                 break;
 

@@ -23,7 +23,6 @@ namespace Framework.Tools.Conditions
             }
             
             int matching = 0;
-            int max = _requiredValues.Count;
             
             for (int i = 0; i < _requiredValues.Count; i++)
             {
@@ -34,7 +33,7 @@ namespace Framework.Tools.Conditions
             }
 
             // An empty required list always passes.
-            return matching == max;
+            return matching == _requiredValues.Count;
         }
 
         public void SetValue(string value)
