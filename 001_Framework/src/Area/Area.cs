@@ -60,7 +60,7 @@ namespace Framework.Area
         /// <summary>
         ///     Interface for all locations that return locations based on a name string with additional data.<br/>
         ///     The data is passed as a string from the editor, so it's up to the caller to parse it.<br/>
-        ///     It can be json string for example, parsed with Json.Utility.
+        ///     It can be json string for example, parsed with JsonUtility.
         /// </summary>
         public interface ILocationWithData : INamedLocation
         {

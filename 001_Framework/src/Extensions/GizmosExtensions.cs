@@ -38,7 +38,7 @@ namespace Framework.Extensions
                 Gizmos.DrawLine(prevPoint, currentPoint);
                 prevPoint = currentPoint;
                 // On the final point, the matching inner-radius point is kept, so the closing
-                // radial edge can be drawn and returned to the cylinder.
+                // radial edge can be drawn.
                 if(i == numSegments - 2)
                 {
                     var circleInternalPoint = new Vector3(Mathf.Sin(currentAngle), 0, Mathf.Cos(currentAngle)) * internalRadius;

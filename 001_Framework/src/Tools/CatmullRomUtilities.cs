@@ -59,9 +59,8 @@ namespace Framework.Tools
 
             if (i < points.Length - 2)
             {
-                // i + 2 is always below Length in this branch, so the modulo never wraps. This
-                // tangent is measured from p0, not from points[i-1], so it differs from the usual
-                // p2 - p0 only by that choice of base point.
+                // i + 2 is always below Length in this branch, so the modulo never wraps. This is
+                // the usual tangent at p1, the point after it minus p0.
                 m1 = points[(i + 2) % points.Length] - p0;
             }
             else

@@ -33,9 +33,7 @@ namespace Framework.Utils.Convert
             wz,
             zw,
             /// <summary>
-            /// Not every pair of w with another component is defined. For example, xw and wx exist,
-            /// but there is no ordering that places w before y or z in the output other than those
-            /// listed.
+            /// Together the members cover every ordered pair of x, y, z and w.
             /// </summary>
             ww,
         }
