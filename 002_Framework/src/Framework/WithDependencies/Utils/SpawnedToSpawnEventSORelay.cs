@@ -20,14 +20,14 @@ namespace Framework.WithDependencies.Utils
                 return;
             }
 
-            Poolable type = spawnedObject.GetComponent<Poolable>();
-            if (null == type)
+            Poolable poolable = spawnedObject.GetComponent<Poolable>();
+            if (null == poolable)
             {
                 return;
             }
 
             SpawnData data = new SpawnData();
-            data.FullName = type.GetFullname();
+            data.FullName = poolable.GetFullname();
             data.Position = spawnedObject.transform.position;
 
             _eventToCall.Raise(data);
